@@ -31,7 +31,21 @@ namespace torneTec.SessionManager
         }
     }
 
-    internal class InstallationSet : DataElement, IInstallationSet
+    /// <summary>
+    /// An element with the five version parts.
+    /// </summary>
+    internal abstract class VersionedElement : DataElement
+    {
+        protected VersionedElement(XElement element) : base(element) { }
+
+        public int MajorVersion { get { return Number("MajorVersion"); } }
+        public int MinorVersion { get { return Number("MinorVersion"); } }
+        public int MaintenanceVersion { get { return Number("MaintenanceVersion"); } }
+        public int BuildVersion { get { return Number("BuildVersion"); } }
+        public string Version { get { return Text("Version"); } }
+    }
+
+    internal class InstallationSet : VersionedElement, IInstallationSet
     {
         internal InstallationSet(XElement element) : base(element) { }
 
@@ -40,11 +54,6 @@ namespace torneTec.SessionManager
         public string Description { get { return Text("Description"); } }
         public InstallationSetKind Type { get { return Enum.Parse<InstallationSetKind>(Text("Type") ?? "Undefined"); } }
         public PlatformType PlatformType { get { return Enum.Parse<PlatformType>(Text("PlatformType") ?? "x86"); } }
-        public int MajorVersion { get { return Number("MajorVersion"); } }
-        public int MinorVersion { get { return Number("MinorVersion"); } }
-        public int MaintenanceVersion { get { return Number("MaintenanceVersion"); } }
-        public int BuildVersion { get { return Number("BuildVersion"); } }
-        public string Version { get { return Text("Version"); } }
         public string Release { get { return Text("Release"); } }
         public bool IsPreRelease { get { return Flag("IsPreRelease"); } }
         public string InstallationDate { get { return Text("InstallationDate"); } }
@@ -98,16 +107,11 @@ namespace torneTec.SessionManager
         }
     }
 
-    internal class Product : DataElement, IProduct
+    internal class Product : VersionedElement, IProduct
     {
         internal Product(XElement element) : base(element) { }
 
         public string DisplayName { get { return Text("DisplayName"); } }
-        public int MajorVersion { get { return Number("MajorVersion"); } }
-        public int MinorVersion { get { return Number("MinorVersion"); } }
-        public int MaintenanceVersion { get { return Number("MaintenanceVersion"); } }
-        public int BuildVersion { get { return Number("BuildVersion"); } }
-        public string Version { get { return Text("Version"); } }
 
         public IEnumerable<IProductExtension> ProductExtensions
         {
@@ -115,7 +119,7 @@ namespace torneTec.SessionManager
         }
     }
 
-    internal class ProductExtension : DataElement, IProductExtension
+    internal class ProductExtension : VersionedElement, IProductExtension
     {
         internal ProductExtension(IProduct product, XElement element) : base(element)
         {
@@ -124,11 +128,6 @@ namespace torneTec.SessionManager
 
         public IProduct Product { get; }
         public MaintenanceExtensionKind Kind { get { return Enum.Parse<MaintenanceExtensionKind>(Text("Kind")); } }
-        public int MajorVersion { get { return Number("MajorVersion"); } }
-        public int MinorVersion { get { return Number("MinorVersion"); } }
-        public int MaintenanceVersion { get { return Number("MaintenanceVersion"); } }
-        public int BuildVersion { get { return Number("BuildVersion"); } }
-        public string Version { get { return Text("Version"); } }
         public string Date { get { return Text("Date"); } }
         public string User { get { return Text("User"); } }
     }
