@@ -20,6 +20,7 @@ namespace torneTec.InstallationManager.API
         /// the rest of the process.
         /// </summary>
         private static ConfigurationChange instance;
+        private static readonly object instanceLock = new object();
         private readonly PreconditionRequest preconditions = null;
 
         private readonly ReadOnlyCollection<InstallationConfig> installations;
@@ -110,13 +111,15 @@ namespace torneTec.InstallationManager.API
         /// <returns>The created instance of the class.</returns>
         public static ConfigurationChange Instance()
         {
-            // Not synchronized; two threads calling this at once can each construct an instance,
-            // and only the last one assigned is kept.
-            if (instance == null)
+            // Synchronized, so two threads calling this at once get the same instance.
+            lock (instanceLock)
             {
-                instance = new ConfigurationChange();
+                if (instance == null)
+                {
+                    instance = new ConfigurationChange();
+                }
+                return instance;
             }
-            return instance;
         }
 
         /// <summary>

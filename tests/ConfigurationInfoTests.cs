@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using torneTec.InstallationManager.API.Internal;
@@ -89,6 +90,10 @@ namespace torneTec.InstallationManager.API.Tests
             Assert.Equal("9.14", matlabs[0].Version);
             Assert.Equal("R2023a", matlabs[0].Release);
             Assert.True(matlabs[0].Is64Bit);
+
+            string data = Path.Combine(home, "SessionManager.xml");
+            File.WriteAllText(data, File.ReadAllText(data).Replace("/opt/ml/R2023a", "/OPT/ML/R2023A/"));
+            Assert.Contains(new ConfigurationInfo().MatlabInstallations.First(), new HashSet<Matlab>(matlabs));
         }
 
         [Fact]
@@ -104,6 +109,9 @@ namespace torneTec.InstallationManager.API.Tests
             string data = Path.Combine(home, "SessionManager.xml");
             File.WriteAllText(data, File.ReadAllText(data).Replace("IsPreferred='true'", "IsPreferred='false'"));
             Assert.False(integrations[0].IsPreferred);
+
+            File.WriteAllText(data, File.ReadAllText(data).Replace("'/opt/tt/TL'", "'/OPT/TT/TL/'"));
+            Assert.Contains(new ConfigurationInfo().MatlabIntegrations.First(), new HashSet<MatlabIntegration>(integrations));
         }
 
         [Fact]

@@ -51,9 +51,8 @@ namespace torneTec.InstallationManager.API.Internal
             {
                 try
                 {
-                    // If anything below throws, the session manager is already set, so a later
-                    // call to Initialize skips the whole block and leaves the lists partly built
-                    // or null.
+                    // If anything below throws, the session manager is reset, so a later call to
+                    // Initialize runs the whole block again.
                     this.sessionManager = InternalAccess.CreateSessionManager();
                     this.matlabIntegrationManager = new MatlabIntegrationManager(this.sessionManager);
 
@@ -80,6 +79,7 @@ namespace torneTec.InstallationManager.API.Internal
                 }
                 catch (Exception e)
                 {
+                    this.sessionManager = null;
                     // Every failure is logged and rethrown wrapped, so callers only ever see
                     // InstallationManagerException with the original as inner exception.
                     string message = "An error occurred at method " +

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 
 using torneTec.SessionManagerInterfaces;
 using torneTec.SessionManagerInterfaces.Enums;
@@ -401,23 +402,22 @@ namespace torneTec.InstallationManager.API.Internal
         }
 
         /// <summary>
-        /// Hashing uses the raw RootPath string while Equals uses PathEquals; if PathEquals treats
-        /// paths that differ in spelling as equal, such objects get different hash codes and will
-        /// not meet in a hash set or dictionary.
+        /// Hashes the full RootPath without its trailing separator and ignoring case, so paths
+        /// that PathEquals treats as equal hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return RootPath.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Path.TrimEndingDirectorySeparator(Path.GetFullPath(RootPath)));
         }
 
         /// <summary>
         /// Identity is the root path only: two objects over the same directory are equal whatever
-        /// their other properties say. A null argument here throws NullReferenceException, unlike
-        /// Matlab.Equals, which checks for null first.
+        /// their other properties say. Null-safe, like Matlab.Equals.
         /// </summary>
         public bool Equals(Installation other)
         {
-            return RootPath.PathEquals(other.RootPath);
+            return other != null
+                && RootPath.PathEquals(other.RootPath);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using torneTec.Common.Matlab;
 using torneTec.SessionManager;
 
@@ -123,12 +124,12 @@ namespace torneTec.InstallationManager.API.Internal
         }
 
         /// <summary>
-        /// Hashing uses the raw RootPath while Equals uses PathEquals, so paths that PathEquals
-        /// treats as equal may hash differently.
+        /// Hashes the full RootPath without its trailing separator and ignoring case, so paths
+        /// that PathEquals treats as equal hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return RootPath.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Path.TrimEndingDirectorySeparator(Path.GetFullPath(RootPath)));
         }
 
         /// <summary>

@@ -105,13 +105,13 @@ namespace torneTec.InstallationManager.API.Internal
         }
 
         /// <summary>
-        /// Example: the installation path hash XORed with the MATLAB path hash; swapping the two
-        /// paths gives the same hash, which is allowed because Equals still compares each side in
-        /// its own role.
+        /// Example: the installation hash XORed with the MATLAB hash, each taken from its root path
+        /// as PathEquals compares it; swapping the two paths gives the same hash, which is allowed
+        /// because Equals still compares each side in its own role.
         /// </summary>
         public override int GetHashCode()
         {
-            return Installation.RootPath.GetHashCode() ^ Matlab.RootPath.GetHashCode();
+            return Installation.GetHashCode() ^ Matlab.GetHashCode();
         }
 
         /// <summary>
