@@ -59,9 +59,9 @@ namespace torneTec.InstallationManager.API.Internal
                     this.innerInstallations = new List<Installation>();
                     // The virtual factory is called here, from a base method, so a derived type's
                     // overrides decide the concrete element type of every list.
-                    foreach (IInstallationSet iis in sessionManager.InstallationSets)
+                    foreach (IInstallationSet installationSet in sessionManager.InstallationSets)
                     {
-                        this.innerInstallations.Add(this.CreateInstallation(this.sessionManager, iis));
+                        this.innerInstallations.Add(this.CreateInstallation(this.sessionManager, installationSet));
                     }
 
                     // Only 64-bit Windows MATLAB installations are listed; other platforms never

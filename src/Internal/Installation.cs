@@ -54,14 +54,14 @@ namespace torneTec.InstallationManager.API.Internal
                 extensions = new ReadOnlyCollection<Extension>(extensionsList);
 
                 // create product info cache
-                List<Product> productListe = new List<Product>();
+                List<Product> productList = new List<Product>();
                 foreach (IProduct product in InstallationSet.Products)
                 {
                     // Each Product receives the session manager as well, unlike Extension, which
                     // is built from the app extension alone.
-                    productListe.Add(new Product(sessionManager, product));
+                    productList.Add(new Product(sessionManager, product));
                 }
-                products = new ReadOnlyCollection<Product>(productListe);
+                products = new ReadOnlyCollection<Product>(productList);
             }
             catch (Exception ex)
             {
