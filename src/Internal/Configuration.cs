@@ -83,7 +83,7 @@ namespace torneTec.InstallationManager.API.Internal
                     // Every failure is logged and rethrown wrapped, so callers only ever see
                     // InstallationManagerException with the original as inner exception.
                     string message = "An error occurred at method " +
-                        System.Reflection.MethodInfo.GetCurrentMethod().Name.ToString() + " of class " +
+                        System.Reflection.MethodInfo.GetCurrentMethod().Name + " of class " +
                         System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.ToString();
                     SessionManagerLogging.WriteExceptionLogEntry(true, message, e);
                     throw new InstallationManagerException(message, e);
@@ -171,7 +171,7 @@ namespace torneTec.InstallationManager.API.Internal
             catch (Exception e)
             {
                 string message = "An error occurred at method " +
-                    System.Reflection.MethodInfo.GetCurrentMethod().Name.ToString() + " of class " +
+                    System.Reflection.MethodInfo.GetCurrentMethod().Name + " of class " +
                     System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.ToString();
                 SessionManagerLogging.WriteExceptionLogEntry(true, message, e);
                 throw new InstallationManagerException(message, e);

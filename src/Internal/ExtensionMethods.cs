@@ -27,7 +27,7 @@ namespace torneTec.InstallationManager.API.Internal
                 // instead of throwing.
                 case InstallationSetKind.Undefined:
                     SessionManagerLogging.WriteErrorLogEntry("An error occurred at method " +
-                        System.Reflection.MethodInfo.GetCurrentMethod().Name.ToString() + " in class " +
+                        System.Reflection.MethodInfo.GetCurrentMethod().Name + " in class " +
                         System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.ToString()
                         + ": The value of the specified InstallationSetKind parameter is Undefined.");
                     return InstallationType.Unknown;
@@ -101,7 +101,7 @@ namespace torneTec.InstallationManager.API.Internal
                 // until a case is added.
                 default:
                     SessionManagerLogging.WriteErrorLogEntry("An error occurred at method " +
-                        System.Reflection.MethodInfo.GetCurrentMethod().Name.ToString() + " in class " +
+                        System.Reflection.MethodInfo.GetCurrentMethod().Name + " in class " +
                         System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.ToString()
                         + ": The value of the specified InstallationSetKind parameter is unknown.");
                     return InstallationType.Unknown;
@@ -126,7 +126,7 @@ namespace torneTec.InstallationManager.API.Internal
                 default:
                     {
                         string message = "An error occurred at method " +
-                                         System.Reflection.MethodInfo.GetCurrentMethod().Name.ToString() + " in class " +
+                                         System.Reflection.MethodInfo.GetCurrentMethod().Name + " in class " +
                                          System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.ToString()
                                          + ": Unknown enum value '" + value + "'. Method will return 'NotSupported'.";
                         SessionManagerLogging.WriteErrorLogEntry(message);
