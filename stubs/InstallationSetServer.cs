@@ -74,12 +74,12 @@ namespace torneTec.SessionManager
 
         public IEnumerable<IProduct> Products
         {
-            get { return Element.Elements("Product").Select(product => (IProduct)new Product(product)).ToList(); }
+            get { return Element.Elements("Product").Select(product => new Product(product)).ToList(); }
         }
 
         public IEnumerable<IAppExtension> AppExtensions
         {
-            get { return Element.Elements("AppExtension").Select(extension => (IAppExtension)new AppExtension(extension)).ToList(); }
+            get { return Element.Elements("AppExtension").Select(extension => new AppExtension(extension)).ToList(); }
         }
 
         public bool SupportsActivation()
@@ -115,7 +115,7 @@ namespace torneTec.SessionManager
 
         public IEnumerable<IProductExtension> ProductExtensions
         {
-            get { return Element.Elements("ProductExtension").Select(extension => (IProductExtension)new ProductExtension(this, extension)).ToList(); }
+            get { return Element.Elements("ProductExtension").Select(extension => new ProductExtension(this, extension)).ToList(); }
         }
     }
 
