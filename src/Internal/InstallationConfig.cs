@@ -15,7 +15,7 @@ namespace torneTec.InstallationManager.API.Internal
         /// Activates this installation.
         /// </summary>
         /// <exception cref="InstallationManagerException">
-        /// Thrown, if the installation could not be activatedat.
+        /// Thrown, if the installation could not be activated.
         /// </exception>
         public void Activate()
         {

@@ -44,8 +44,8 @@ namespace torneTec.InstallationManager.API.Internal
                 InstallServiceProvider provider = new InstallServiceProvider();
 
                 IMatlabIntegrationInfo result = provider.CreateMatlabIntegrationInfo();
-                // Initialize is followed by an explicit status check, because the shown code
-                // treats a completed Initialize as not yet proving a usable object.
+                // Initialize is followed by an explicit status check, because a completed
+                // Initialize does not yet prove a usable object.
                 result.Initialize();
 
                 MatlabIntegrationErrorCode errorCode;

@@ -105,8 +105,8 @@ namespace torneTec.InstallationManager.API.Internal
         }
 
         /// <summary>
-        /// Example: the installation hash XORed with the MATLAB hash, each taken from its root path
-        /// as PathEquals compares it; swapping the two paths gives the same hash, which is allowed
+        /// The installation hash XORed with the MATLAB hash, each taken from its root path as
+        /// PathEquals compares it; swapping the two paths gives the same hash, which is allowed
         /// because Equals still compares each side in its own role.
         /// </summary>
         public override int GetHashCode()
